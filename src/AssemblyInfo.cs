@@ -2,6 +2,7 @@
 
 using System;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 #endregion
@@ -23,5 +24,6 @@ using System.Runtime.InteropServices;
 [assembly: CLSCompliant(false)]
 
 [assembly: ComVisible(false)]
+[assembly: InternalsVisibleTo("torneTec.Common.PropertyFrame.Tests")]
 
 [assembly: AssemblyVersion("1.0.0.0")]

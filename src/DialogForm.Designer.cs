@@ -41,6 +41,7 @@ namespace torneTec.Common.PropertyFrame
 
             CreatePropertyPages(oleObjects, olePages);
             CreateOptionPages();
+            pages.Sort((left, right) => string.Compare(left.Title, right.Title, StringComparison.CurrentCulture));
             pagesListBox.DataSource = pages;
             pagesListBox.DisplayMember = "Title";
 

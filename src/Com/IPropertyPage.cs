@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using torneTec.Common.Interop.Win32Native;
 
 #pragma warning disable CS1591
 
