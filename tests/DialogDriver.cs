@@ -6,7 +6,6 @@ using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 
 using torneTec.Common.OptionsPages;
-using torneTec.Common.PropertyFrame;
 
 using Xunit;
 
