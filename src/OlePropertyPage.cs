@@ -58,45 +58,57 @@ namespace torneTec.Common.PropertyFrame
             // report E_NOINTERFACE, which is ignored.
             try
             {
-                this.olePage.SetObjects((uint)oleObjects.Length, oleObjects);
-            }
-            catch ( COMException comEx )
-            {
-                // SetObjects failures other than E_NOINTERFACE are rethrown, so a caller only ever
-                // receives a page that accepted the objects or reported that it does not support
-                // their interface.
-                if ( unchecked((int)0x80004002) != comEx.ErrorCode)
+                try
                 {
-                    throw;
+                    this.olePage.SetObjects((uint)oleObjects.Length, oleObjects);
+                }
+                catch ( COMException comEx )
+                {
+                    // SetObjects failures other than E_NOINTERFACE are rethrown, so a caller only ever
+                    // receives a page that accepted the objects or reported that it does not support
+                    // their interface.
+                    if ( unchecked((int)0x80004002) != comEx.ErrorCode)
+                    {
+                        throw;
+                    }
+                }
+                PROPPAGEINFO info = new PROPPAGEINFO();
+                // The page reads cb to learn the structure size, so it must be set before GetPageInfo
+                // is called.
+                info.cb = (uint)Marshal.SizeOf(info);
+                try
+                {
+                    olePage.GetPageInfo(ref info);
+                    this.Title = Marshal.PtrToStringUni(info.pszTitle);
+                    this.PreferredSize = new Size(info.size.cx, info.size.cy);
+                }
+                finally
+                {
+                    // The page allocates the title, doc string and help file strings with the COM task
+                    // allocator, and the caller owns them. All three are freed even when GetPageInfo
+                    // or the title conversion throws, and even though only the title is used.
+                    if (info.pszTitle != IntPtr.Zero)
+                    {
+                        Marshal.FreeCoTaskMem(info.pszTitle);
+                    }
+                    if (info.pszDocString != IntPtr.Zero)
+                    {
+                        Marshal.FreeCoTaskMem(info.pszDocString);
+                    }
+                    if (info.pszHelpFile != IntPtr.Zero)
+                    {
+                        Marshal.FreeCoTaskMem(info.pszHelpFile);
+                    }
                 }
             }
-            PROPPAGEINFO info = new PROPPAGEINFO();
-            // The page reads cb to learn the structure size, so it must be set before GetPageInfo
-            // is called.
-            info.cb = (uint)Marshal.SizeOf(info);
-            try
+            catch
             {
-                olePage.GetPageInfo(ref info);
-                this.Title = Marshal.PtrToStringUni(info.pszTitle);
-                this.PreferredSize = new Size(info.size.cx, info.size.cy);
-            }
-            finally
-            {
-                // The page allocates the title, doc string and help file strings with the COM task
-                // allocator, and the caller owns them. All three are freed even when GetPageInfo
-                // or the title conversion throws, and even though only the title is used.
-                if (info.pszTitle != IntPtr.Zero)
+                // A page that fails here is released, as no caller holds this instance to dispose it.
+                if (Marshal.IsComObject(this.olePage))
                 {
-                    Marshal.FreeCoTaskMem(info.pszTitle);
+                    Marshal.ReleaseComObject(this.olePage);
                 }
-                if (info.pszDocString != IntPtr.Zero)
-                {
-                    Marshal.FreeCoTaskMem(info.pszDocString);
-                }
-                if (info.pszHelpFile != IntPtr.Zero)
-                {
-                    Marshal.FreeCoTaskMem(info.pszHelpFile);
-                }
+                throw;
             }
 		}
 
@@ -312,9 +324,9 @@ namespace torneTec.Common.PropertyFrame
                 }
                 catch ( System.Runtime.InteropServices.COMException cex )
                 {
-                    // Only this HRESULT is turned into a user message naming the page title; every
+                    // Only E_NOTIMPL is turned into a user message naming the page title; every
                     // other COM error is rethrown to the caller.
-                    if ( cex.ErrorCode == unchecked((int)0x80000001) )
+                    if ( cex.ErrorCode == unchecked((int)0x80004001) )
                     {
                         parent.MessageHandler.SubmitMessage( new CannotOpenHelp( Title ), null );
                     }

@@ -37,8 +37,8 @@ namespace torneTec.Common.PropertyFrame
 
         #region Creation
         /// <summary>
-        /// Takes ownership of olePage: Dispose deactivates and releases it, so the caller must not
-        /// release it separately.
+        /// Takes ownership of olePage: Dispose deactivates and releases it, and a constructor that
+        /// throws releases it, so the caller must not release it separately.
         /// </summary>
         internal OlePropertyView(DialogForm parent, object[] oleObjects, IPropertyPage olePage)
         {
@@ -56,47 +56,60 @@ namespace torneTec.Common.PropertyFrame
 
             try
             {
-                // oleObjects must not be null, since its Length is read; an empty array passes
-                // zero objects to the page.
-                this.olePage.SetObjects((uint)oleObjects.Length, oleObjects);
-            }
-            catch (COMException com)
-            {
-                // A page that rejects the objects with E_NOINTERFACE is still shown; any other COM
-                // failure aborts creation of this view.
-                if (com.ErrorCode != HResult.E_NOINTERFACE)
+                try
                 {
-                    throw;
+                    // oleObjects must not be null, since its Length is read; an empty array passes
+                    // zero objects to the page.
+                    this.olePage.SetObjects((uint)oleObjects.Length, oleObjects);
                 }
-            }
+                catch (COMException com)
+                {
+                    // A page that rejects the objects with E_NOINTERFACE is still shown; any other COM
+                    // failure aborts creation of this view.
+                    if (com.ErrorCode != HResult.E_NOINTERFACE)
+                    {
+                        throw;
+                    }
+                }
 
-            PROPPAGEINFO info = default(PROPPAGEINFO);
-            // cb must hold the marshalled struct size before GetPageInfo, as the page uses it to
-            // check the caller's layout.
-            info.cb = (uint)System.Runtime.InteropServices.Marshal.SizeOf<torneTec.Common.PropertyFrame.Com.PROPPAGEINFO>(info);
+                PROPPAGEINFO info = default(PROPPAGEINFO);
+                // cb must hold the marshalled struct size before GetPageInfo, as the page uses it to
+                // check the caller's layout.
+                info.cb = (uint)System.Runtime.InteropServices.Marshal.SizeOf<torneTec.Common.PropertyFrame.Com.PROPPAGEINFO>(info);
 
-            try
-            {
-                // The page allocates the three strings with the COM task allocator; the finally
-                // block frees each one so none leaks, even when reading the title throws.
-                this.olePage.GetPageInfo(ref info);
-                title = System.Runtime.InteropServices.Marshal.PtrToStringUni(info.pszTitle);
-                PreferredSize = new Size(info.size.cx, info.size.cy);
+                try
+                {
+                    // The page allocates the three strings with the COM task allocator; the finally
+                    // block frees each one so none leaks, even when reading the title throws.
+                    this.olePage.GetPageInfo(ref info);
+                    title = System.Runtime.InteropServices.Marshal.PtrToStringUni(info.pszTitle);
+                    PreferredSize = new Size(info.size.cx, info.size.cy);
+                }
+                finally
+                {
+                    if (info.pszTitle != IntPtr.Zero)
+                    {
+                        System.Runtime.InteropServices.Marshal.FreeCoTaskMem(info.pszTitle);
+                    }
+                    if (info.pszDocString != IntPtr.Zero)
+                    {
+                        System.Runtime.InteropServices.Marshal.FreeCoTaskMem(info.pszDocString);
+                    }
+                    if (info.pszHelpFile != IntPtr.Zero)
+                    {
+                        System.Runtime.InteropServices.Marshal.FreeCoTaskMem(info.pszHelpFile);
+                    }
+                }
             }
-            finally
+            catch
             {
-                if (info.pszTitle != IntPtr.Zero)
+                // Ownership is taken only when the view is created: on failure the page is released
+                // here, as the caller does not release it.
+                if (System.Runtime.InteropServices.Marshal.IsComObject(olePage))
                 {
-                    System.Runtime.InteropServices.Marshal.FreeCoTaskMem(info.pszTitle);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(olePage);
                 }
-                if (info.pszDocString != IntPtr.Zero)
-                {
-                    System.Runtime.InteropServices.Marshal.FreeCoTaskMem(info.pszDocString);
-                }
-                if (info.pszHelpFile != IntPtr.Zero)
-                {
-                    System.Runtime.InteropServices.Marshal.FreeCoTaskMem(info.pszHelpFile);
-                }
+                throw;
             }
         }
         #endregion

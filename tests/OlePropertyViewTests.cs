@@ -145,6 +145,9 @@ namespace torneTec.Common.PropertyFrame.Tests
             string[] message = null;
             Drive(view.OpenHelp, messageBox => message = Answer(messageBox));
             Assert.Equal(new[] { "UserManager", "45.1.3" + Environment.NewLine + "Colors", "OK" }, message);
+            message = null;
+            Drive(new OlePropertyPage(form, new object[0], page).OpenHelp, messageBox => message = Answer(messageBox));
+            Assert.Equal(new[] { "UserManager", "45.1.3" + Environment.NewLine + "Colors", "OK" }, message);
 
             page.HelpError = E_FAIL;
             Assert.Throws<COMException>(() => view.OpenHelp());

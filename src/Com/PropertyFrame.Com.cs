@@ -52,7 +52,7 @@ namespace torneTec.Common.PropertyFrame.Com
             [In]ref Interop.Win32Native.User32.MSG pMsg);
 
         void EditProperty(
-            [In]Int64 dispID);
+            [In]Int32 dispID);
     }
 
     [ComImport]
