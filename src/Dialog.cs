@@ -58,7 +58,7 @@ namespace torneTec.Common.PropertyFrame
         {
             // Each entry must be a string that the Guid constructor accepts; a malformed CLSID
             // throws here, before any form is created.
-            Guid[] guids = (Guid[])Array.CreateInstance(typeof(Guid), OlePages.Length);
+            Guid[] guids = new Guid[OlePages.Length];
             for (int i = 0; i < OlePages.Length; i++)
             {
                 guids[i] = new Guid(OlePages[i]);

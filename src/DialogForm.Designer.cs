@@ -33,7 +33,7 @@ namespace torneTec.Common.PropertyFrame
             InitializeComponent();
             Text = title;
 
-            if (isResizable == true)
+            if (isResizable)
             {
                 FormBorderStyle = FormBorderStyle.Sizable;
                 SizeGripStyle = SizeGripStyle.Show;
