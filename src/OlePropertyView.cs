@@ -16,7 +16,7 @@ namespace torneTec.Common.PropertyFrame
     /// </summary>
     internal sealed class OlePropertyView : IOptionsPageSite, IPropertyPageSite
     {
-        #region Private Methods
+        #region Private Members
         /// <summary>
         /// WM_KEYFIRST to WM_KEYLAST bound the keyboard messages; only these are offered to the OLE
         /// page for accelerator handling.
@@ -75,29 +75,29 @@ namespace torneTec.Common.PropertyFrame
                 PROPPAGEINFO info = default(PROPPAGEINFO);
                 // cb must hold the marshalled struct size before GetPageInfo, as the page uses it to
                 // check the caller's layout.
-                info.cb = (uint)System.Runtime.InteropServices.Marshal.SizeOf<torneTec.Common.PropertyFrame.Com.PROPPAGEINFO>(info);
+                info.cb = (uint)Marshal.SizeOf(info);
 
                 try
                 {
                     // The page allocates the three strings with the COM task allocator; the finally
                     // block frees each one so none leaks, even when reading the title throws.
                     this.olePage.GetPageInfo(ref info);
-                    title = System.Runtime.InteropServices.Marshal.PtrToStringUni(info.pszTitle);
+                    title = Marshal.PtrToStringUni(info.pszTitle);
                     PreferredSize = new Size(info.size.cx, info.size.cy);
                 }
                 finally
                 {
                     if (info.pszTitle != IntPtr.Zero)
                     {
-                        System.Runtime.InteropServices.Marshal.FreeCoTaskMem(info.pszTitle);
+                        Marshal.FreeCoTaskMem(info.pszTitle);
                     }
                     if (info.pszDocString != IntPtr.Zero)
                     {
-                        System.Runtime.InteropServices.Marshal.FreeCoTaskMem(info.pszDocString);
+                        Marshal.FreeCoTaskMem(info.pszDocString);
                     }
                     if (info.pszHelpFile != IntPtr.Zero)
                     {
-                        System.Runtime.InteropServices.Marshal.FreeCoTaskMem(info.pszHelpFile);
+                        Marshal.FreeCoTaskMem(info.pszHelpFile);
                     }
                 }
             }
@@ -105,9 +105,9 @@ namespace torneTec.Common.PropertyFrame
             {
                 // Ownership is taken only when the view is created: on failure the page is released
                 // here, as the caller does not release it.
-                if (System.Runtime.InteropServices.Marshal.IsComObject(olePage))
+                if (Marshal.IsComObject(olePage))
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(olePage);
+                    Marshal.ReleaseComObject(olePage);
                 }
                 throw;
             }
@@ -275,7 +275,7 @@ namespace torneTec.Common.PropertyFrame
 
                 IsWindowCreated = false;
 
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(olePage);
+                Marshal.ReleaseComObject(olePage);
                 olePage = null;
             }
         }
@@ -321,7 +321,7 @@ namespace torneTec.Common.PropertyFrame
             return hr;
         }
         #endregion
-        #region Internal Members
+        #region Private Methods
         private bool CreateWindow()
         {
             if (!IsWindowCreated && !IsDisposed)
