@@ -67,7 +67,7 @@ namespace torneTec.Common.PropertyFrame
                     // SetObjects failures other than E_NOINTERFACE are rethrown, so a caller only ever
                     // receives a page that accepted the objects or reported that it does not support
                     // their interface.
-                    if ( unchecked((int)0x80004002) != comEx.ErrorCode)
+                    if ( HResult.E_NOINTERFACE != comEx.ErrorCode)
                     {
                         throw;
                     }
@@ -143,7 +143,7 @@ namespace torneTec.Common.PropertyFrame
                 // IPropertyPage.IsPageDirty returns S_OK (0) for a dirty page and S_FALSE for a
                 // clean one, so any nonzero result counts as unmodified. A disposed page is never
                 // reported as modified.
-                return !this.IsDisposed && (0 == this.olePage.IsPageDirty());
+                return !this.IsDisposed && (HResult.S_OK == this.olePage.IsPageDirty());
             }
         }
 
@@ -184,9 +184,9 @@ namespace torneTec.Common.PropertyFrame
 		/// <param name="flags">Flags that describe the change.</param>
 		void IPropertyPageSite.OnStatusChange(uint flags)
 		{
-            // Only bit 1 of the flags is checked, which marks the page as dirty. Other status bits
+            // Only the DIRTY flag is checked, which marks the page as dirty. Other status bits
             // are ignored and never clear the parent's modified state.
-            if (0 != (flags & 1u))
+            if (0 != (flags & PPM.DIRTY))
             {
                 this.parent.SetPageModified();
             }
@@ -208,7 +208,7 @@ namespace torneTec.Common.PropertyFrame
 		/// <param name="container">The container object for the property page.</param>
         void IPropertyPageSite.GetPageContainer(out object container)
 		{
-			throw new COMException("The page container is not available.", unchecked((int)0x80004001));
+			throw new COMException("The page container is not available.", HResult.E_NOTIMPL);
 		}
 
 		/// <summary> 
@@ -218,9 +218,9 @@ namespace torneTec.Common.PropertyFrame
 		/// <returns>Must return S_OK if the site will process the message, otherwise S_FALSE.</returns>
         int IPropertyPageSite.TranslateAccelerator(ref User32.MSG msg)
         {
-            // 1 is S_FALSE, which tells the page the site did not handle the message. 0 (S_OK)
-            // means the site consumed it.
-            int returnValue = 1;
+            // S_FALSE tells the page the site did not handle the message. S_OK means the site
+            // consumed it.
+            int returnValue = HResult.S_FALSE;
             if (((uint)WindowsMessages.KEYDOWN == msg.message)
                 && ((int)Keys.Tab == msg.wParam.ToInt32()))
             {
@@ -233,7 +233,7 @@ namespace torneTec.Common.PropertyFrame
                 {
                     // Tab or shift+tab on OWN PAGE. Forward not to OlePage
                     parent.HandlePageTab(0 == (int)(modifierKeys & Keys.Shift));
-                    returnValue = 0;
+                    returnValue = HResult.S_OK;
                 }
             }
             return returnValue;
@@ -277,7 +277,7 @@ namespace torneTec.Common.PropertyFrame
                 // Both S_OK and S_FALSE count as success; any other HRESULT makes Apply report
                 // failure. An unmodified or disposed page always reports success without calling
                 // the page.
-                success = (hResult == 0) || (1 == hResult);
+                success = (hResult == HResult.S_OK) || (HResult.S_FALSE == hResult);
             }
             return success;
         }
@@ -305,8 +305,8 @@ namespace torneTec.Common.PropertyFrame
                 ouMsg.hwnd = msg.HWnd;
                 ouMsg.lParam = msg.LParam;
                 ouMsg.wParam = msg.WParam;
-                // The page's TranslateAccelerator returns S_OK (0) when it used the message.
-                isMessageHandled = (0 == olePage.TranslateAccelerator(ref ouMsg));
+                // The page's TranslateAccelerator returns S_OK when it used the message.
+                isMessageHandled = (HResult.S_OK == olePage.TranslateAccelerator(ref ouMsg));
             }
             return isMessageHandled;
         }
@@ -320,13 +320,13 @@ namespace torneTec.Common.PropertyFrame
                 try
                 {
                     // find the property page help file in the default file directory
-                    olePage.Help(System.String.Empty);
+                    olePage.Help(String.Empty);
                 }
-                catch ( System.Runtime.InteropServices.COMException cex )
+                catch ( COMException cex )
                 {
                     // Only E_NOTIMPL is turned into a user message naming the page title; every
                     // other COM error is rethrown to the caller.
-                    if ( cex.ErrorCode == unchecked((int)0x80004001) )
+                    if ( cex.ErrorCode == HResult.E_NOTIMPL )
                     {
                         parent.MessageHandler.SubmitMessage( new CannotOpenHelp( Title ), null );
                     }
